@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// All behaviour comes from TargetFollow.
+/// </summary>
+public class CameraFollow : TargetFollow {
+}
