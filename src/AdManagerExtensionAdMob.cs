@@ -18,11 +18,20 @@ public static class AdManagerExtensionAdMob
 
 	public static void ShowAdmobBanner(this AdManager admanager, AdPosition position = AdPosition.Bottom)
 	{
-
+		admanager.ShowAdmobBanner(AdSize.Banner, position);
 	}
 
 	public static void ShowAdmobBanner(this AdManager admanager, AdSize size, AdPosition position = AdPosition.Bottom)
 	{
+		if (admanager == null || AdManager.IsNoAdVersion)
+		{
+			return;
+		}
+		var admobAds = admanager.GetComponent<AdMobScript>();
+		if (admobAds != null)
+		{
+			admobAds.RequestBanner(size, position);
+		}
 	}
 
 	/// <summary>

@@ -46,7 +46,7 @@ public class AlertPanel: MonoBehaviour
 		ShowAlert (title, tips, confirm, confirmCallback);
 	}
 
-	void ShowAlert (string title, string tips, string confirm, Action confirmCallback)
+	public void ShowAlert (string title, string tips, string confirm, Action confirmCallback)
 	{
 		this.confirmCallback = confirmCallback;
 		titleText.text = title;

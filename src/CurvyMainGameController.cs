@@ -278,9 +278,9 @@ public class CurvyMainGameController: MonoBehaviour
 			cachedPlayerPrefab = Resources.Load<GameObject> (playerPrefabResourcesPath + CachedPlayerName);
 		} 
 		if (players != null && players.Length > 0) {
-			foreach (PlayerBase player in players) {
+			foreach (PlayerBase oldPlayer in players) {
 				
-				GameObject.Destroy (player.gameObject);
+				GameObject.Destroy (oldPlayer.gameObject);
 			}
 		}
 		var player = GameObject.Instantiate<GameObject> (cachedPlayerPrefab, playerSplineController.transform).GetComponent<PlayerBase> ();

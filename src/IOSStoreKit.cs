@@ -1,6 +1,6 @@
 using System.Text.RegularExpressions;
 using UnityEngine;
-using UnityMessageReceiver;
+using static UnityMessageReceiver;
 public class IOSStoreKit {
 	public enum ProductViewControllerEvent{
 		LoadFailed,

@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using UnityMessageReceiver;
+using static UnityMessageReceiver;
 using Object = System.Object;
 using Type = System.Type;
 

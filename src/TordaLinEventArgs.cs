@@ -41,6 +41,12 @@ public class TordaLinEventArgs : EventArgs
         /// Ad showed closed.
         /// </summary>
         OnCloseAd,
+
+        OnAdLoaded,
+
+        OnAdFailedToLoad,
+
+        OnReadyAd,
     }
 
     /// <summary>

@@ -71,17 +71,6 @@ public static class TordaLinLinkExtension
     }
     public static void Open(this TordaLinLink link)
     {
-        ShowAppProductDetailPageWithPackageName(link.AndroidPackageId);
-    }
-    static void ShowAppProductDetailPageWithPackageName(string pkgName)
-    {
-        AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
-
-        AndroidJavaObject intent = new AndroidJavaObject("android.content.Intent");
-        AndroidJavaClass uri = new AndroidJavaClass("android.net.Uri");
-        AndroidJavaObject jURL = uri.CallStatic<AndroidJavaObject>("parse", "market://details?id=" + pkgName);
-        intent.Call<AndroidJavaObject>("setData", jURL);
-        currentActivity.Call("startActivity", intent);
+        AndroidMarketHelper.ShowAppProductDetailPageWithPackageName(link.AndroidPackageId);
     }
 }

@@ -49,7 +49,18 @@ public class TordaLinVideoAd
 
     public void ShowVideoAd()
     {
-        TordaLinVideoAdCanvas.ShowAdPanel(this);
+        if (this.IsAdLoaded)
+        {
+            this.AdPlacement = this.adsProvider.GetPlacement(this.placementId) as VideoAdPlacement;
+            this.adsProvider.RaiseTordaLinEvent(new TordaLinEventArgs()
+            {
+                AdsEventType = TordaLinEventArgs.EventType.OnAdWillStart,
+                Placement = this.AdPlacement,
+                State = this
+            });
+            TordaLinVideoAdCanvas.ShowAdPanel(this);
+            this.IsAdPresented = true;
+        }
     }
 
     /// <summary>

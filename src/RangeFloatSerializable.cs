@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public struct RangeFloatSerializable
+{
+	public float start;
+	public float end;
+}

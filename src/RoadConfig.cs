@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class RoadConfig : MonoBehaviour
+{
+	public Material roadMaterial;
+}
