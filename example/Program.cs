@@ -106,6 +106,11 @@ public static class Program
 					Console.WriteLine(s);
 				}
 				break;
+			case "dbg":
+				var ball = UnityEngine.Object.FindObjectOfType<PlayerBase>();
+				if (ball != null) Console.WriteLine("ball " + ball.transform.position + " local " + ball.transform.localPosition + " sc " + CurvyMainGameController.Instance.playerSplineController.AbsolutePosition + " state " + GameController.Instance.State);
+				foreach (Transform v in Host.FindPath("Views").transform) Console.WriteLine(" view " + v.name + " " + v.gameObject.activeSelf + " " + v.position);
+				break;
 			default:
 				Console.WriteLine("error: unknown command " + a[0]);
 				break;

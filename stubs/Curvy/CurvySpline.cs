@@ -1,21 +1,17 @@
-// Stand-in for Curvy's CurvySpline and CurvySplineSegment (FluffyUnderware.Curvy): a Catmull-Rom spline through child control points, world space.
+// Stand-in for Curvy's CurvySpline (FluffyUnderware.Curvy): a Catmull-Rom spline through control points in world space.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 
 namespace FluffyUnderware.Curvy
 {
-	public class CurvySplineSegment : MonoBehaviour
-	{
-	}
-
 	public class CurvySpline : MonoBehaviour
 	{
 		const int Steps = 10;
 		[SerializeField]
 		bool closed;
 		[SerializeField]
-		List<CurvySplineSegment> controlPoints = new List<CurvySplineSegment>();
+		List<Vector3> controlPoints = new List<Vector3>();
 		[NonSerialized]
 		List<Vector3> samples = new List<Vector3>();
 		[NonSerialized]
@@ -29,37 +25,19 @@ namespace FluffyUnderware.Curvy
 			set { closed = value; dirty = true; }
 		}
 
-		public List<CurvySplineSegment> ControlPoints
-		{
-			get { return controlPoints; }
-		}
-
 		public float Length
 		{
 			get { Build(); return distances.Count > 0 ? distances[distances.Count - 1] : 0f; }
 		}
 
-		public CurvySplineSegment[] Add(params Vector3[] positions)
+		public void Add(params Vector3[] positions)
 		{
-			var added = new CurvySplineSegment[positions.Length];
-			for (int i = 0; i < positions.Length; i++)
-			{
-				var go = new GameObject("CP" + controlPoints.Count.ToString("0000"));
-				go.transform.parent = transform;
-				go.transform.position = positions[i];
-				added[i] = go.AddComponent<CurvySplineSegment>();
-				controlPoints.Add(added[i]);
-			}
+			controlPoints.AddRange(positions);
 			dirty = true;
-			return added;
 		}
 
 		public void Clear()
 		{
-			foreach (var cp in controlPoints)
-			{
-				Destroy(cp.gameObject);
-			}
 			controlPoints.Clear();
 			dirty = true;
 		}
@@ -121,11 +99,7 @@ namespace FluffyUnderware.Curvy
 			dirty = false;
 			samples.Clear();
 			distances.Clear();
-			var pts = new List<Vector3>();
-			foreach (var cp in controlPoints)
-			{
-				pts.Add(cp.transform.position);
-			}
+			var pts = controlPoints;
 			int n = pts.Count;
 			if (n < 2)
 			{

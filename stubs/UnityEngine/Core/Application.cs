@@ -184,11 +184,6 @@ namespace UnityEngine
 			Console.WriteLine("[Error] " + Text(message));
 		}
 
-		public static void LogErrorFormat(string format, params object[] args)
-		{
-			LogError(string.Format(format, args));
-		}
-
 		public static void LogException(Exception exception)
 		{
 			Console.WriteLine("[Exception] " + exception);

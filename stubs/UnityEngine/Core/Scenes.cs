@@ -96,10 +96,5 @@ namespace UnityEngine
 				return bom ? Encoding.UTF8.GetString(data, 3, data.Length - 3) : Encoding.UTF8.GetString(data);
 			}
 		}
-
-		public override string ToString()
-		{
-			return text;
-		}
 	}
 }

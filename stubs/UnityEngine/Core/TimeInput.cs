@@ -63,7 +63,6 @@ namespace UnityEngine
 		public Vector2 position { get; set; }
 		public Vector2 deltaPosition { get; set; }
 		public float deltaTime { get; set; }
-		public int tapCount { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 
@@ -74,7 +73,6 @@ namespace UnityEngine
 		static readonly Dictionary<int, (Touch touch, double time)> lastTouch = new Dictionary<int, (Touch, double)>();
 		static Touch[] touches = new Touch[0], nextTouches;
 
-		public static bool anyKey { get { return held.Count > 0; } }
 		public static bool anyKeyDown { get { return down.Count > 0; } }
 		public static int touchCount { get { return touches.Length; } }
 
@@ -180,26 +178,16 @@ namespace UnityEngine
 		None = 0,
 		Backspace = 8,
 		Tab = 9,
-		Clear = 12,
 		Return = 13,
-		Pause = 19,
 		Escape = 27,
 		Space = 32,
 		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
 		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
 		Delete = 127,
-		Keypad0 = 256, Keypad1, Keypad2, Keypad3, Keypad4, Keypad5, Keypad6, Keypad7, Keypad8, Keypad9,
-		KeypadEnter = 271,
 		UpArrow = 273,
 		DownArrow = 274,
 		RightArrow = 275,
 		LeftArrow = 276,
-		Insert = 277,
-		Home = 278,
-		End = 279,
-		PageUp = 280,
-		PageDown = 281,
-		F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
 		RightShift = 303,
 		LeftShift = 304,
 		RightControl = 305,

@@ -6,7 +6,7 @@ namespace UnityEngine
 {
 	public static partial class Host
 	{
-		public static string PathOf(Transform t)
+		internal static string PathOf(Transform t)
 		{
 			return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
 		}
