@@ -10,10 +10,43 @@ public static class Program
 	{
 		CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
 		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+		Start(Environment.GetEnvironmentVariable("HOME") ?? ".");
+		string line;
+		while (!Host.QuitRequested && (line = Console.ReadLine()) != null && Command(line))
+		{
+		}
+		return 0;
+	}
+
+	// Runs one typed command (echoed as "> command"); false on quit.
+	public static bool Command(string line)
+	{
+		var a = line.Trim().Split((char[])null, 4, StringSplitOptions.RemoveEmptyEntries);
+		if (a.Length == 0)
+		{
+			return true;
+		}
+		Console.WriteLine("> " + line.Trim());
+		if (a[0] == "quit")
+		{
+			return false;
+		}
+		try
+		{
+			Run(a);
+		}
+		catch (Exception e)
+		{
+			Console.WriteLine("error: " + e.GetType().Name + ": " + e.Message);
+		}
+		return true;
+	}
+
+	// A fresh engine with Unity's Linux player folders under home, the scenes and prefabs registered, AppEntry loaded.
+	public static void Start(string home)
+	{
 		Host.Reset();
-		// Unity's Linux player folders, per application identifier.
 		var id = GameAppConfig.androidPackageName;
-		var home = Environment.GetEnvironmentVariable("HOME") ?? ".";
 		Host.Identifier = id;
 		Host.PersistentDataPath = Path.Combine(home, ".config", "unity3d", id);
 		Host.TemporaryCachePath = Path.Combine(home, ".cache", "unity3d", id);
@@ -21,29 +54,6 @@ public static class Program
 		Directory.CreateDirectory(Host.TemporaryCachePath);
 		Scenes.Register();
 		Host.LoadFirstScene("AppEntry");
-		string line;
-		while (!Host.QuitRequested && (line = Console.ReadLine()) != null)
-		{
-			var a = line.Trim().Split((char[])null, 4, StringSplitOptions.RemoveEmptyEntries);
-			if (a.Length == 0)
-			{
-				continue;
-			}
-			Console.WriteLine("> " + line.Trim());
-			if (a[0] == "quit")
-			{
-				break;
-			}
-			try
-			{
-				Run(a);
-			}
-			catch (Exception e)
-			{
-				Console.WriteLine("error: " + e.Message);
-			}
-		}
-		return 0;
 	}
 
 	static float Num(string s)
@@ -105,11 +115,6 @@ public static class Program
 				{
 					Console.WriteLine(s);
 				}
-				break;
-			case "dbg":
-				var ball = UnityEngine.Object.FindObjectOfType<PlayerBase>();
-				if (ball != null) Console.WriteLine("ball " + ball.transform.position + " local " + ball.transform.localPosition + " sc " + CurvyMainGameController.Instance.playerSplineController.AbsolutePosition + " state " + GameController.Instance.State);
-				foreach (Transform v in Host.FindPath("Views").transform) Console.WriteLine(" view " + v.name + " " + v.gameObject.activeSelf + " " + v.position);
 				break;
 			default:
 				Console.WriteLine("error: unknown command " + a[0]);

@@ -99,6 +99,8 @@ namespace UnityEngine.Networking
 			{
 				foreach (UnityWebRequest r in pending.ToArray())
 				{
+					// A frame lasts at least its real 1/60 s while a transfer runs, so game time does not outrun it.
+					Task.WhenAny(r.transfer, Task.Delay(17)).Wait();
 					if (r.transfer.IsCompleted && Time.frameCount > r.sentFrame)
 					{
 						pending.Remove(r);

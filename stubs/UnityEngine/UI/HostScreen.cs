@@ -36,7 +36,7 @@ namespace UnityEngine
 			return false;
 		}
 
-		// Active texts ("path: text") and images ("path [image sprite=name]") in hierarchy order.
+		// Active texts ("path: text"), images ("path [image sprite=name]") and sliders in hierarchy order.
 		public static List<string> ScreenLines()
 		{
 			var roots = new List<Transform>();
@@ -55,7 +55,7 @@ namespace UnityEngine
 			var lines = new List<string>();
 			foreach (var r in roots)
 			{
-				foreach (var g in r.GetComponentsInChildren<Graphic>())
+				foreach (var g in r.GetComponentsInChildren<Behaviour>())
 				{
 					if (!g.isActiveAndEnabled)
 					{
@@ -63,7 +63,12 @@ namespace UnityEngine
 					}
 					Text text = g as Text;
 					Image image = g as Image;
-					if (text != null)
+					Slider slider = g as Slider;
+					if (slider != null)
+					{
+						lines.Add(PathOf(g.transform) + " [slider value=" + slider.value.ToString("0.00") + "]");
+					}
+					else if (text != null)
 					{
 						lines.Add(PathOf(g.transform) + ": " + text.text.Replace("\n", "\\n"));
 					}
