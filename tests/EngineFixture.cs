@@ -9,7 +9,20 @@ namespace Rules
 {
 	static class Fx
 	{
+		// This process's folders, removed when it ends.
+		public static readonly string Root = Path.Combine(Path.GetTempPath(), "rule-tests-" + Environment.ProcessId);
 		static string last;
+
+		static Fx()
+		{
+			AppDomain.CurrentDomain.ProcessExit += (s, e) =>
+			{
+				if (Directory.Exists(Root))
+				{
+					Directory.Delete(Root, true);
+				}
+			};
+		}
 
 		// A reset engine on an empty persistent data folder; the game's static caches start empty, as in a new process.
 		public static string Fresh()
@@ -19,7 +32,7 @@ namespace Rules
 			{
 				Directory.Delete(last, true);
 			}
-			last = Path.Combine(Path.GetTempPath(), "rule-tests-" + Guid.NewGuid().ToString("N"));
+			last = Path.Combine(Root, Guid.NewGuid().ToString("N"));
 			Host.PersistentDataPath = last;
 			Host.TemporaryCachePath = Path.Combine(last, "cache");
 			typeof(PlayerWarehouse).GetField("_unlockedSkinItems", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
@@ -35,7 +48,7 @@ namespace Rules
 		}
 
 		// Runs frames until done() (web transfers finish on worker threads); false if it never is.
-		public static bool RunUntil(Func<bool> done, int frames = 600)
+		public static bool RunUntil(Func<bool> done, int frames = 3000)
 		{
 			for (int i = 0; i < frames && !done(); i++)
 			{

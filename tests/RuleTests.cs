@@ -28,39 +28,30 @@ namespace Rules
 			return AdManager.Instance;
 		}
 
+		// The counter is static: each step reasons from its value. A slot first fails (no-ad version) and stays, then shows.
 		[Fact]
-		public void InsertAdSlotsTryVideoOrInterstitialFirst()
+		public void InsertAdSlotsTryVideoOrInterstitialFirstAndAreRetried()
 		{
 			var ads = Ads(0);
 			var admob = ads.GetAdmob();
 			for (int k = 0; k < 6; k++)
 			{
 				int n = ads.GetTryShowInsertAdTimes();
-				bool shown = ads.ShowNormalInsertAd();
-				Assert.Equal(n % 3 == 0, shown);
+				bool slot = n % 3 == 0;
+				if (slot)
+				{
+					AdManager.IsNoAdVersion = true;
+					Assert.False(ads.ShowNormalInsertAd());
+					Assert.Equal(n, ads.GetTryShowInsertAdTimes());
+					AdManager.IsNoAdVersion = false;
+				}
+				Assert.Equal(slot, ads.ShowNormalInsertAd());
 				Assert.Equal(n % 6 == 0, !Vungle.isAdvertAvailable("N"));
-				Assert.Equal(n % 3 == 0 && n % 6 != 0, !admob.interstitial.IsLoaded());
+				Assert.Equal(slot && n % 6 != 0, !admob.interstitial.IsLoaded());
 				Assert.Equal(n + 1, ads.GetTryShowInsertAdTimes());
 				Host.RunSeconds(1.5f);
 				admob.RequestInterstitial();
 			}
-		}
-
-		[Fact]
-		public void InsertAdSlotIsRetriedUntilAnAdShows()
-		{
-			var ads = Ads(0);
-			AdManager.IsNoAdVersion = true;
-			while (ads.GetTryShowInsertAdTimes() % 3 != 0)
-			{
-				Assert.False(ads.ShowNormalInsertAd());
-			}
-			int n = ads.GetTryShowInsertAdTimes();
-			Assert.False(ads.ShowNormalInsertAd());
-			Assert.Equal(n, ads.GetTryShowInsertAdTimes());
-			AdManager.IsNoAdVersion = false;
-			Assert.True(ads.ShowNormalInsertAd());
-			Assert.Equal(n + 1, ads.GetTryShowInsertAdTimes());
 		}
 
 		[Fact]
@@ -78,9 +69,12 @@ namespace Rules
 		public void NoAdVersionPlaysNoNormalVideo()
 		{
 			var hub = Ads(0).GetInsertTypeAdHub();
+			int shown = 0;
+			hub.onInsertTypeAdShown += (sender, ad) => shown++;
 			AdManager.IsNoAdVersion = true;
 			Assert.False(hub.PlayNormalAdVideo());
 			Assert.True(Vungle.isAdvertAvailable("N"));
+			Assert.Equal(0, shown);
 		}
 
 		static void Launch()

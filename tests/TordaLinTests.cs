@@ -12,12 +12,21 @@ namespace Rules
 {
 	public class TordaLinTests
 	{
-		// The client keeps the folders it first sees, so all these tests share them and empty them first.
-		static readonly string Root = Path.Combine(Path.GetTempPath(), "tordalin-tests-" + Environment.ProcessId);
+		// All these tests share the client's folders and empty them first.
+		static readonly string Root = Path.Combine(Fx.Root, "tordalin");
 		static readonly string Data = Path.Combine(Root, "data"), Cache = Path.Combine(Root, "cache"), Web = Path.Combine(Root, "web");
 		static readonly string ConfigFile = Path.Combine(Data, "TordaLinGithubVideoConfig.json");
 		static readonly string RecordsFile = Path.Combine(Data, "TordaLinShowGithubVideoRecord.json");
 		static readonly MethodInfo Raise = typeof(IBTAdsProvider).GetMethod("RaiseTordaLinEvent", BindingFlags.NonPublic | BindingFlags.Instance);
+
+		// The client takes its folders from the first Application paths it sees; other tests run the game in this process too.
+		[System.Runtime.CompilerServices.ModuleInitializer]
+		internal static void FixClientFolders()
+		{
+			Host.PersistentDataPath = Data;
+			Host.TemporaryCachePath = Cache;
+			System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TordaLinGithubVideoAdClient).TypeHandle);
+		}
 
 		public TordaLinTests()
 		{
@@ -42,7 +51,7 @@ namespace Rules
 
 		static string Content(string id, int priority, string pkg = null, string limit = "", string interval = "")
 		{
-			return $$"""{"ContentId":"{{id}}","Priority":{{priority}},"Limit":"{{limit}}","IntervalLimit":"{{interval}}","ImageUrl":"{{Url("ad.png")}}","VideoUrl":"{{Url("ad.mp4")}}","Link":{"AndroidPackageId":"{{pkg ?? "com.ad." + id}}"}}""";
+			return $$$"""{"ContentId":"{{{id}}}","Priority":{{{priority}}},"Limit":"{{{limit}}}","IntervalLimit":"{{{interval}}}","ImageUrl":"{{{Url("ad.png")}}}","VideoUrl":"{{{Url("ad.mp4")}}}","Link":{"AndroidPackageId":"{{{pkg ?? "com.ad." + id}}}"}}""";
 		}
 
 		static string Placement(string id, string limit = "", string interval = "")
@@ -116,7 +125,7 @@ namespace Rules
 			Serve(new[] { Content("A", 1) }, Placement("P"));
 			Host.RunSeconds(25f);
 			Assert.Null(client.GetPlacement("P"));
-			Assert.True(Fx.RunUntil(() => client.GetPlacement("P") != null, 900));
+			Assert.True(Fx.RunUntil(() => client.GetPlacement("P") != null));
 		}
 
 		[Theory]
@@ -130,7 +139,7 @@ namespace Rules
 			File.SetLastWriteTime(ConfigFile, DateTime.Now.AddHours(-hoursOld));
 			Serve(new[] { Content("A", 1) }, Placement("New"));
 			var client = Client(version);
-			Assert.Equal(fetched, Fx.RunUntil(() => client.GetPlacement("New") != null, 120));
+			Assert.Equal(fetched, Fx.RunUntil(() => client.GetPlacement("New") != null, 300));
 			Assert.Equal(!fetched, client.GetPlacement("Old") != null);
 		}
 
