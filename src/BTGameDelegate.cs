@@ -80,11 +80,10 @@ public class BTGameDelegate:MonoBehaviour
 				OnFirstLaunch ();
 			}
 			var diffDayCount = System.DateTime.Now.Date - GameInfo.LastLaunchDateTime.Date;
-			// Day counters only change when more than one calendar day has passed. Example: last
-			// launch Monday, now Wednesday gives 2 days, so TotalLaunchedDays grows but
-			// ContinuousLaunchedDays does not; Monday to Tuesday gives exactly 1 day and neither
-			// changes.
-			if (diffDayCount > System.TimeSpan.FromDays(1)) {
+			// Day counters change on a new calendar day. Example: last launch Monday, now Tuesday
+			// gives 1 day and both grow; Wednesday gives 2 days, so TotalLaunchedDays grows but
+			// ContinuousLaunchedDays does not.
+			if (diffDayCount >= System.TimeSpan.FromDays(1)) {
 				GameInfo.TotalLaunchedDays++;
 				if (diffDayCount < System.TimeSpan.FromDays (2)) {
 					GameInfo.ContinuousLaunchedDays++;

@@ -67,16 +67,18 @@ namespace Rules
 		}
 
 		[Fact]
-		public void RunningCooldownIsRestoredOnNextLaunch()
+		public void RunningCooldownWithItsMovedEndIsRestoredOnNextLaunch()
 		{
 			var dir = Fx.Fresh();
 			Cooldowns();
 			ItemCDManager.Instance.StartItemCD<TestCooldown>(TimeSpan.FromHours(1));
+			System.Threading.Thread.Sleep(5);
+			ItemCDManager.Instance.ResetCDFinishedTime<TestCooldown>(TimeSpan.FromHours(2));
 			Host.Reset();
 			Host.PersistentDataPath = dir;
 			var cd = Cooldowns();
 			Assert.True(ItemCDManager.Instance.IsItemOnCDTicking<TestCooldown>());
-			Assert.Equal(TimeSpan.FromHours(1).Ticks, cd.EndTicks - cd.StartTicks);
+			Assert.Equal(TimeSpan.FromHours(2).Ticks, cd.EndTicks - cd.StartTicks);
 		}
 
 		[Theory]
@@ -92,7 +94,7 @@ namespace Rules
 		public void VersionEqualityIsByText()
 		{
 			Assert.True(Version.Parse("1.2").GE(Version.Parse("1.2")));
-			Assert.False(Version.Parse("1.2").ET(Version.Parse("1.2.0")));
+			Assert.False(Version.Parse("1.02").GE(Version.Parse("1.2")));
 			Assert.False(Version.Parse("1.2").GE(Version.Parse("1.3")));
 			Assert.Throws<FormatException>(() => Version.Parse("1.x"));
 		}

@@ -94,11 +94,12 @@ namespace Rules
 			Assert.Equal(DateTime.Today, GameInfo.FirstLaunchDateTime.Date);
 		}
 
-		// As the comment in BTGameDelegate says: only a gap of more than one calendar day counts, and never as continuous.
+		// A new calendar day counts; only the next day counts as continuous.
 		[Theory]
-		[InlineData(1, 5)]
-		[InlineData(2, 6)]
-		public void LaterLaunchCountsDays(int daysSinceLast, int totalDays)
+		[InlineData(0, 5, 2)]
+		[InlineData(1, 6, 3)]
+		[InlineData(2, 6, 2)]
+		public void LaterLaunchCountsDays(int daysSinceLast, int totalDays, int continuousDays)
 		{
 			Fx.Fresh();
 			GameInfo.LaunchTimes = 3;
@@ -108,7 +109,7 @@ namespace Rules
 			Launch();
 			Assert.Equal(4, GameInfo.LaunchTimes);
 			Assert.Equal(totalDays, GameInfo.TotalLaunchedDays);
-			Assert.Equal(2, GameInfo.ContinuousLaunchedDays);
+			Assert.Equal(continuousDays, GameInfo.ContinuousLaunchedDays);
 			Assert.Equal(DateTime.Today, GameInfo.LastLaunchDateTime.Date);
 		}
 

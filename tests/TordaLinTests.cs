@@ -10,7 +10,7 @@ using Ev = TordaLinEventArgs.EventType;
 
 namespace Rules
 {
-	public class TordaLinTests
+	public class TordaLinTests : IDisposable
 	{
 		// All these tests share the client's folders and empty them first.
 		static readonly string Root = Path.Combine(Fx.Root, "tordalin");
@@ -42,6 +42,12 @@ namespace Rules
 			Host.TemporaryCachePath = Cache;
 			Host.SetInstalledPackages("com.installed.app");
 			TordaLin.InitTordaLin();
+		}
+
+		// A transfer still running would write its .tmp file into the next test's folders.
+		public void Dispose()
+		{
+			Fx.RunUntil(() => Host.FindPath("WWWDownloader") == null);
 		}
 
 		static string Url(string name)
