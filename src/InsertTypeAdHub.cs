@@ -664,12 +664,10 @@ public class InsertTypeAdHub : MonoBehaviour
         if (!presented)
         {
             presented = AdManager.Instance.ShowLocalAd();
-            // The shown event is raised even if the local ad fails to appear, so listeners can see
-            // "shown" without a matching close.
-            RaiseInsertTypeAdShownEvent(AdManager.Instance.GetLocalAd());
 
             if(presented)
             {
+                RaiseInsertTypeAdShownEvent(AdManager.Instance.GetLocalAd());
                 AdHubDebugLog("LocalAd Played");
                 AdManager.Instance.CloseAdmobBanner();
             }

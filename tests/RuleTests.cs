@@ -77,6 +77,18 @@ namespace Rules
 			Assert.Equal(0, shown);
 		}
 
+		// While the one network's video shows, no other network nor a local ad can play: nothing shows, so no "shown" event mutes the music.
+		[Fact]
+		public void NoVideoAtAllRaisesNoShownEvent()
+		{
+			var hub = Ads(0).GetInsertTypeAdHub();
+			int shown = 0;
+			hub.onInsertTypeAdShown += (sender, ad) => shown++;
+			Assert.True(hub.PlayNormalAdVideo());
+			Assert.False(hub.PlayNormalAdVideo());
+			Assert.Equal(1, shown);
+		}
+
 		static void Launch()
 		{
 			new GameObject("GameEntry", typeof(BTGameDelegate));
