@@ -8,18 +8,6 @@ namespace UnityEngine.Events
 	public delegate void UnityAction();
 	public delegate void UnityAction<T0>(T0 arg0);
 	public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-	public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
-
-	public enum PersistentListenerMode
-	{
-		EventDefined,
-		Void,
-		Object,
-		Int,
-		Float,
-		String,
-		Bool
-	}
 
 	// A listener wired in the editor: serialized, so Instantiate copies it and remaps its target.
 	[Serializable]
@@ -27,12 +15,6 @@ namespace UnityEngine.Events
 	{
 		public Object target;
 		public string methodName;
-		public PersistentListenerMode mode;
-		public Object objectArgument;
-		public string stringArgument;
-		public int intArgument;
-		public float floatArgument;
-		public bool boolArgument;
 	}
 
 	[Serializable]
@@ -41,40 +23,10 @@ namespace UnityEngine.Events
 		[SerializeField] List<PersistentCall> persistentCalls = new List<PersistentCall>();
 		[NonSerialized] List<Delegate> listeners;
 
-		// Not Unity API: the editor's serialized wiring (target component or GameObject, method name, fixed argument).
-		public void AddPersistentListener(Object target, string methodName, object argument = null)
+		// Not Unity API: the editor's serialized wiring (target component or GameObject, method name); called with the event's arguments.
+		public void AddPersistentListener(Object target, string methodName)
 		{
-			var c = new PersistentCall { target = target, methodName = methodName };
-			if (argument == null)
-			{
-				c.mode = this is UnityEvent ? PersistentListenerMode.Void : PersistentListenerMode.EventDefined;
-			}
-			else if (argument is Object)
-			{
-				c.mode = PersistentListenerMode.Object;
-				c.objectArgument = (Object)argument;
-			}
-			else if (argument is int)
-			{
-				c.mode = PersistentListenerMode.Int;
-				c.intArgument = (int)argument;
-			}
-			else if (argument is float)
-			{
-				c.mode = PersistentListenerMode.Float;
-				c.floatArgument = (float)argument;
-			}
-			else if (argument is bool)
-			{
-				c.mode = PersistentListenerMode.Bool;
-				c.boolArgument = (bool)argument;
-			}
-			else
-			{
-				c.mode = PersistentListenerMode.String;
-				c.stringArgument = argument.ToString();
-			}
-			persistentCalls.Add(c);
+			persistentCalls.Add(new PersistentCall { target = target, methodName = methodName });
 		}
 
 		protected void AddDelegate(Delegate d)
@@ -90,11 +42,6 @@ namespace UnityEngine.Events
 			}
 		}
 
-		public void RemoveAllListeners()
-		{
-			listeners = null;
-		}
-
 		// Persistent calls first, then the runtime listeners (the caller runs those), as Unity does.
 		protected Delegate[] InvokePersistent(params object[] args)
 		{
@@ -104,30 +51,15 @@ namespace UnityEngine.Events
 				{
 					continue;
 				}
-				object[] a = Arguments(c, args);
-				MethodInfo m = Find(c.target.GetType(), c.methodName, a);
+				MethodInfo m = Find(c.target.GetType(), c.methodName, args);
 				if (m == null)
 				{
 					Debug.LogError("UnityEvent: no method " + c.methodName + " on " + c.target.GetType().Name);
 					continue;
 				}
-				m.Invoke(c.target, BindingFlags.DoNotWrapExceptions, null, a, null);
+				m.Invoke(c.target, BindingFlags.DoNotWrapExceptions, null, args, null);
 			}
 			return listeners == null ? new Delegate[0] : listeners.ToArray();
-		}
-
-		static object[] Arguments(PersistentCall c, object[] args)
-		{
-			switch (c.mode)
-			{
-				case PersistentListenerMode.EventDefined: return args;
-				case PersistentListenerMode.Object: return new object[] { c.objectArgument };
-				case PersistentListenerMode.Int: return new object[] { c.intArgument };
-				case PersistentListenerMode.Float: return new object[] { c.floatArgument };
-				case PersistentListenerMode.String: return new object[] { c.stringArgument };
-				case PersistentListenerMode.Bool: return new object[] { c.boolArgument };
-				default: return new object[0];
-			}
 		}
 
 		static MethodInfo Find(Type t, string name, object[] a)
