@@ -88,12 +88,6 @@ namespace UnityEngine
 			return v;
 		}
 
-		public Color GetPixel(int x, int y)
-		{
-			int i = (Mathf.Clamp(y, 0, h - 1) * w + Mathf.Clamp(x, 0, w - 1)) * 4;
-			return new Color(pixels[i] / 255f, pixels[i + 1] / 255f, pixels[i + 2] / 255f, pixels[i + 3] / 255f);
-		}
-
 		public void SetPixel(int x, int y, Color c)
 		{
 			if (x < 0 || y < 0 || x >= w || y >= h) return;
