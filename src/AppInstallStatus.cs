@@ -28,6 +28,7 @@ public class AppInstallStatus
 		{
 			AndroidJavaObject packageInfo = packageInfoList.Call<AndroidJavaObject>("get", i);
 			string packageName = packageInfo.Get<string>("packageName");
+			packageInfo.Dispose();
 			if (packageName == packageId)
 			{
 				return true;

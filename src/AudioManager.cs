@@ -115,7 +115,7 @@ public class AudioManager : MonoBehaviour
 				// The source is reset to full volume because the actual loudness is passed to
 				// PlayOneShot as SoundVolume times the clip volume, e.g. 0.5 * 0.8 = 0.4.
 				Instance.effectPlayer.volume = 1;
-				Instance.bgmPlayer.mute = false;
+				Instance.effectPlayer.mute = false;
 				Instance.effectPlayer.PlayOneShot (effectClip, effectVolume*volume);
 			}catch(Exception ex){
 				Debug.LogException(ex);

@@ -27,7 +27,11 @@ public class BTGameDelegate:MonoBehaviour
 		foreach (var path in preloadResourcesPath) {
 			try{
 				var obj = Resources.Load<GameObject>(path);
-				objects.Add(obj);
+				if (obj != null) {
+					objects.Add(obj);
+				} else {
+					Debug.LogWarningFormat ("Can't Not Load Resource Of Path:{0}", path);
+				}
 			}catch(System.Exception){
 				Debug.LogWarningFormat ("Can't Not Load Resource Of Path:{0}", path);
 			}

@@ -52,7 +52,7 @@ public static class DelayInvokeExtension {
 		if (procor == null) {
 			// With no behaviour to host it, a temporary object is created and destroyed after the
 			// action runs, even if the action throws.
-			procor = new GameObject ("DelayInvoke", typeof(MonoBehaviour)).GetComponent<MonoBehaviour> ();
+			procor = new GameObject ("DelayInvoke", typeof(DelayInvokeHost)).GetComponent<MonoBehaviour> ();
 			var invoker = new DelayInvoker (procor, delay, () => {
 				try {
 					action.Invoke();
@@ -72,4 +72,11 @@ public static class DelayInvokeExtension {
 		invoker.StartInvoke ();
 		return invoker;
 	}
+}
+
+/// <summary>
+/// An empty behaviour that hosts the delay on an object with no behaviour of its own; the base
+/// MonoBehaviour class cannot be added as a component.
+/// </summary>
+public sealed class DelayInvokeHost : MonoBehaviour {
 }

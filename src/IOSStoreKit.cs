@@ -52,7 +52,7 @@ public class IOSStoreKit {
 	/// </summary>
 	/// <param name="urlScheme">URL schema</param>
 	public static void OpenAppWithURLScheme(string urlScheme) {
-		if (Regex.IsMatch (urlScheme, "^[\\w]+://[\\w]*$")) {
+		if (Regex.IsMatch (urlScheme, "^[\\w]+://")) {
 			Application.OpenURL (urlScheme);
 		} else {
 			Application.OpenURL (urlScheme + "://");

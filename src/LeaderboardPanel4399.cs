@@ -47,6 +47,7 @@ public class LeaderboardPanel4399 : MonoBehaviour
 
     public void OnClickClose()
 	{
+		Game4399Bridge.getRankingCallback -= Game4399Bridge_getRankingCallback;
 		Destroy (gameObject);
 	}
 

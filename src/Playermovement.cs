@@ -161,8 +161,11 @@ public class Playermovement : MonoBehaviour
                 touched = touchX.position;
                 // The swipe speed in pixels per second is scaled to a 640-pixel-wide screen and
                 // applied for this frame. On a 1280-pixel screen a 100-pixel move counts as 50.
-                // Note that touch deltaTime may be 0.
-                deltaXToSplineController += touchMoveHorizontalBaseScreenWidth / Screen.width * touchMoveHorizontalScale * deltaDistance.x / touchX.deltaTime * Time.deltaTime;
+                // A touch whose deltaTime is 0 gives no speed, so it moves nothing.
+                if (touchX.deltaTime > 0)
+                {
+                    deltaXToSplineController += touchMoveHorizontalBaseScreenWidth / Screen.width * touchMoveHorizontalScale * deltaDistance.x / touchX.deltaTime * Time.deltaTime;
+                }
             }
             else if (touchX.phase == TouchPhase.Ended && !moved)
             {

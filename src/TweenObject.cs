@@ -41,8 +41,8 @@ public class TweenObject : MonoBehaviour
 			// fps each frame covers about 1/60 of it.
 			Vector3 tar = Vector3.LerpUnclamped (cur, end, Time.deltaTime * speed);
 
-			// Stops once a step is shorter than stopDistance, so end itself is never assigned.
-			if (Vector3.Distance (cur, tar) < stopDistance) {
+			// Stops once within stopDistance of end, so end itself is never assigned.
+			if (Vector3.Distance (cur, end) < stopDistance) {
 				inTween = false;
 				if (autoDestroy) {
 					Destroy (transform.gameObject);

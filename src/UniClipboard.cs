@@ -25,8 +25,10 @@ public class UniClipboard
             {
                 #if UNITY_EDITOR
                 _board = new EditorBoard();
-                #elif UNITY_IOS || UNITY_WP8 || UNITY_ANDROID
+                #elif UNITY_ANDROID
                 _board = new AndroidBoard ();
+                #else
+                _board = new EditorBoard();
                 #endif
             }
             return _board;

@@ -48,7 +48,7 @@ public class Version
 		get
 		{
 			// Takes the first digit run with its following parts from the OS string.
-			var versionString = Regex.Match (SystemInfo.operatingSystem, @"[0-9]+(.[0-9]+)*").ToString ();
+			var versionString = Regex.Match (SystemInfo.operatingSystem, @"[0-9]+(\.[0-9]+)*").ToString ();
 			return new Version(versionString);
 		}
 	}

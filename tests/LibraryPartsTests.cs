@@ -203,6 +203,17 @@ namespace Rules
 			}
 		}
 
+		[Fact]
+		public void TweenAtItsDefaultSpeedReachesANearEnd()
+		{
+			Fx.Fresh();
+			var t = new GameObject("Score").AddComponent<TweenObject>();
+			t.autoDestroy = false;
+			t.StartTween(Vector3.zero, new Vector3(0, 0, 3));
+			Host.RunSeconds(5);
+			Assert.InRange(t.transform.position.z, 2.9f, 3f);
+		}
+
 		[Theory]
 		[InlineData("Player", false)]
 		[InlineData("Wall", true)]

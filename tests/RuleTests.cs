@@ -89,6 +89,20 @@ namespace Rules
 			Assert.Equal(1, shown);
 		}
 
+		// A sound effect leaves the music as it was, muted while an ad shows.
+		[Fact]
+		public void AnEffectLeavesMutedMusicMuted()
+		{
+			Fx.Fresh();
+			AudioManager.Init();
+			AudioManager.SoundVolume = 1;
+			AudioManager.MusicVolume = 1;
+			AudioManager.PlayBGM(new AudioClip("bgm", 60f));
+			AudioManager.MuteBGM();
+			AudioManager.PlayEffect(new AudioClip("click", 0.2f));
+			Assert.True(AudioManager.Instance.GetComponents<AudioSource>()[1].mute);
+		}
+
 		static void Launch()
 		{
 			new GameObject("GameEntry", typeof(BTGameDelegate));

@@ -136,6 +136,12 @@ namespace UnityEngine
 
 		internal static Component Add(GameObject g, Type t)
 		{
+			// As in Unity, the base behaviour class is no script of its own and cannot be added.
+			if (t == typeof(MonoBehaviour))
+			{
+				Debug.LogError("Can't add component 'MonoBehaviour': it is not a script class");
+				return null;
+			}
 			foreach (RequireComponent r in t.GetCustomAttributes(typeof(RequireComponent), true))
 			{
 				foreach (var need in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
