@@ -57,7 +57,11 @@ public class AdMobScript : MonoBehaviour
 
 	void Start()
 	{
+#if UNITY_IOS
+		this.admobConfig = this.iosConfig;
+#else
 		this.admobConfig = this.androidConfig;
+#endif
 		this.Init();
 		if (this.requestVideoAd)
 		{

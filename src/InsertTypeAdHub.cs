@@ -26,8 +26,7 @@ public class InsertTypeAdHub : MonoBehaviour
 
     /// <summary>
     /// Checks each network in a fixed order and stops at the first one that is ready, so later
-    /// networks are not queried or logged. The TordaLin check dereferences GetTordaLin() without a
-    /// null check.
+    /// networks are not queried or logged.
     /// </summary>
     public bool IsVideoLoaded
     {
@@ -77,7 +76,8 @@ public class InsertTypeAdHub : MonoBehaviour
                 AdHubDebugLog("HeyZap Video Ad Not Ready");
             }
 
-            if (AdManager.Instance.GetTordaLin().IsDefaultVideoLoaded)
+            TordaLinScript tordaLin = AdManager.Instance.GetTordaLin();
+            if (tordaLin != null && tordaLin.IsDefaultVideoLoaded)
             {
                 AdHubDebugLog("TordaLin Video Ad Ready");
                 return true;
@@ -194,8 +194,8 @@ public class InsertTypeAdHub : MonoBehaviour
         {
             try
             {
-                // Called both after a delegate succeeds in PlayRandomVideoAd and from the TordaLin
-                // OnAdWillStart event. One TordaLin play can therefore fire start twice.
+                // Called after a delegate other than TordaLin's succeeds in PlayRandomVideoAd, and
+                // for TordaLin from its OnAdWillStart event, so each play fires start once.
                 onVideoAdStarted(this, this);
             }
             catch (Exception ex)
@@ -369,12 +369,12 @@ public class InsertTypeAdHub : MonoBehaviour
     }
 
     /// <summary>
-    /// HeyZap closes go only to the generic insert-type event, not onVideoAdClosed, so video-close
-    /// listeners never hear them.
+    /// HeyZap only plays through PlayRandomVideoAd, which raises the video start, so its close is a
+    /// video close too.
     /// </summary>
     void OnHzInsertTypeAdClosed(System.Object sender, string adTag)
     {
-        RaiseInsertTypeAdClosedEvent(sender);
+        RaiseVideoAdCloseEvent(sender);
     }
 
     void OnHzInsertTypeAdReady(System.Object sender, string adTag)
@@ -504,8 +504,11 @@ public class InsertTypeAdHub : MonoBehaviour
 
         PlayAdDelegate playVungle = () => {
             var Vu = AdManager.Instance.GetVungle();
-            // There is no null check on the Vungle instance. An exception here propagates out of
-            // PlayRandomVideoAd.
+            if (Vu == null)
+            {
+                AdHubDebugLog("Vungle Delegate Not Play");
+                return false;
+            }
             var config = Vu.Config;
             string placementId = isReward ? config.rewardVideoAdPlacement: config.normalVideoAdPlacement;
             if (isReward)
@@ -534,7 +537,7 @@ public class InsertTypeAdHub : MonoBehaviour
 
             if(isReward)
             {
-                if(heyzap.ShowRewardAd())
+                if(heyzap != null && heyzap.ShowRewardAd())
                 {
                     AdHubDebugLog("HeyZap Delegate Played");
                     return true;
@@ -542,7 +545,7 @@ public class InsertTypeAdHub : MonoBehaviour
             }
             else
             {
-                if (heyzap.ShowInterstitialAd())
+                if (heyzap != null && heyzap.ShowInterstitialAd())
                 {
                     AdHubDebugLog("HeyZap Delegate Played");
                     return true;
@@ -591,7 +594,11 @@ public class InsertTypeAdHub : MonoBehaviour
             var index2 = (index + i ) % delegates.Length;
             if (delegates[index2]())
             {
-                RaiseVideoAdStartEvent(this);
+                // TordaLin, the last slot, has raised its start through OnAdWillStart already.
+                if (index2 != delegates.Length - 1)
+                {
+                    RaiseVideoAdStartEvent(this);
+                }
                 return true;
             }
         }

@@ -84,13 +84,13 @@ public class TordaLinGithubVideoAdClient : IBTAdsProvider
     }
 
     /// <summary>
-    /// Downloads the ready content only when its files are missing; a null ready content makes
-    /// LoadVideoAdContent throw.
+    /// Downloads the ready content only when its files are missing; with no ready content there is
+    /// nothing to load.
     /// </summary>
     public override void LoadPlacement(string placementId)
     {
         var bp = this.GetPlacement(placementId);
-        if (bp != null && !this.CheckAdContentLoaded(this.readyVideoAdContent))
+        if (bp != null && this.readyVideoAdContent != null && !this.CheckAdContentLoaded(this.readyVideoAdContent))
         {
             LoadVideoAdContent(this.readyVideoAdContent, 0, (suc)=>{
                 this.RaiseTordaLinEvent(new TordaLinEventArgs(){
@@ -277,11 +277,11 @@ public class TordaLinGithubVideoAdClient : IBTAdsProvider
 
     /// <summary>
     /// Names the cache file from the MD5 of the URL plus the URL's extension, so the same URL
-    /// always reuses one file. A URL with no '.' throws here.
+    /// always reuses one file. A URL whose last part has no '.' gives a name with no extension.
     /// </summary>
     public string GetLocalFileName(string srcUrl)
     {
-        string ext = srcUrl.Substring(srcUrl.LastIndexOf('.'));
+        string ext = Path.GetExtension(srcUrl);
         return Path.Combine(AdContentLocalPath, Crypto.Md5Sum(srcUrl) + ext);
     }
 
@@ -334,13 +334,9 @@ public class TordaLinGithubVideoAdClient : IBTAdsProvider
         if (adsConfigFileInfo.Exists)
         {
             string json = File.ReadAllText(AdsJsonLocalPath);
-            if (string.IsNullOrEmpty(json))
+            if (string.IsNullOrEmpty(json) || !PraseAdsConfig(json))
             {
                 DownloadAdsConfig();
-            }
-            else
-            {
-                PraseAdsConfig(json);
             }
         }
         // The cached config is parsed first and then downloaded again when older than 12 hours,
@@ -370,13 +366,9 @@ public class TordaLinGithubVideoAdClient : IBTAdsProvider
             if (suc)
             {
                 string json = File.ReadAllText(AdsJsonLocalPath);
-                if (string.IsNullOrEmpty(json))
+                if (string.IsNullOrEmpty(json) || !PraseAdsConfig(json))
                 {
                     this.RetryDownLoadAdsConfig(30);
-                }
-                else
-                {
-                    PraseAdsConfig(json);
                 }
             }
             else
@@ -420,21 +412,34 @@ public class TordaLinGithubVideoAdClient : IBTAdsProvider
         }
     }
 
-    void PraseAdsConfig(string json)
+    /// <summary>
+    /// False when the text is no config, e.g. an error page, so the caller fetches it again.
+    /// </summary>
+    bool PraseAdsConfig(string json)
     {
-        this.adsConfig = JsonUtility.FromJson<AdsConfig>(json);
+        try
+        {
+            this.adsConfig = JsonUtility.FromJson<AdsConfig>(json);
+        }
+        catch (Exception e)
+        {
+            Debug.LogException(e);
+            return false;
+        }
         PrepareReadyAdContent();
+        return true;
     }
 
     /// <summary>
     /// With equal priority the earlier entry stays, because SuitForShow only accepts strictly
-    /// higher priority. The ready content is not cleared, so an earlier choice stays until a better
-    /// one is found.
+    /// higher priority. The choice starts afresh each time, so content that has reached its limit
+    /// gives way.
     /// </summary>
     void PrepareReadyAdContent()
     {
         if (this.adsConfig == null || this.adsConfig.VideoAdContents == null) { return;}
         
+        this.readyVideoAdContent = null;
         foreach (var content in this.adsConfig.VideoAdContents)
         {
             if (!string.IsNullOrEmpty(content.VideoUrl))

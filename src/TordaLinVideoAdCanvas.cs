@@ -243,12 +243,15 @@ public class TordaLinVideoAdCanvas : MonoBehaviour
 
     /// <summary>
     /// Called from the show animation: starts the countdown, plays the video at 1.5 s and fades the
-    /// image out at 2 s, so the video is already playing under it.
+    /// image out at 2 s, so the video is already playing under it. Without a video the image stays.
     /// </summary>
     void OnShowAnimFinished()
     {
         this.enabled = true;
-        StartCoroutine(HideAdImage(2.0f, 0.5f));
+        if (videoPlayer.gameObject.activeSelf)
+        {
+            StartCoroutine(HideAdImage(2.0f, 0.5f));
+        }
         StartCoroutine(PlayVideo(1.5f));
     }
 
@@ -260,8 +263,8 @@ public class TordaLinVideoAdCanvas : MonoBehaviour
     }
 
     /// <summary>
-    /// Opens the link, releases the shared render texture, unsubscribes the ad and destroys the
-    /// panel; nothing may use this panel afterwards.
+    /// Opens the link, releases the shared render texture and the cover image, unsubscribes the ad
+    /// and destroys the panel; nothing may use this panel afterwards.
     /// </summary>
     void OnCloseAnimFinished()
     {
@@ -270,6 +273,11 @@ public class TordaLinVideoAdCanvas : MonoBehaviour
             VideoAd.AdPlacement.GetAdContent().Link.Open();
         }
         adVideoRenderTexture.Release();
+        if (adImage.sprite != null)
+        {
+            Destroy(adImage.sprite.texture);
+            Destroy(adImage.sprite);
+        }
         this.VideoAd.Destory();
         Destroy(this.gameObject);
     }

@@ -10,8 +10,11 @@ public class UnityAds : MonoBehaviour
     void Start ()
     {
         bool testMode = false;
-        // The Android game id is always used, whatever the runtime platform.
+#if UNITY_IOS
+        string gameId = iosGameId;
+#else
         string gameId = androidGameId;
+#endif
         Advertisement.Initialize (gameId, testMode);
 	}
 

@@ -43,6 +43,8 @@ public class VungleScript : MonoBehaviour
         config = androidConfig;
 #elif UNITY_IOS
         config = iosConfig;
+#else
+        config = androidConfig;
 #endif
 
 

@@ -49,6 +49,7 @@ public sealed class WWWDownloader : MonoBehaviour
             }
         }
 
+        req.Dispose();
         Destroy(gameObject);
     }
 }

@@ -88,8 +88,8 @@ namespace Jobs
 					Assert.Contains("Canvas/HomePanel/Start", s[0]);
 					Assert.DoesNotContain("TordaLinVideoAd", output);
 					Assert.Contains("Canvas/GameHUD/Score: 0", s[1]);
-					// an empty download is fetched again after 30 seconds
-					Assert.True(text != "" || output.Contains("TordaLin: Retry Download Ads Config"), output);
+					// an empty or malformed download is fetched again after 30 seconds
+					Assert.Contains("TordaLin: Retry Download Ads Config", output);
 				}
 			}
 		}

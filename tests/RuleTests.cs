@@ -9,8 +9,8 @@ namespace Rules
 {
 	public class RuleTests
 	{
-		// An AdManager as the prefab holds it: AdMob with an interstitial only, Vungle (loads at once), Heyzap off, the hub.
-		static AdManager Ads(int videoIntervalSec)
+		// An AdManager as the prefab holds it: AdMob with an interstitial only, Vungle (loads at once), Heyzap (off unless asked), the hub.
+		static AdManager Ads(int videoIntervalSec, bool heyzap = false)
 		{
 			Fx.Fresh();
 			Fx.Scene(() =>
@@ -21,7 +21,7 @@ namespace Rules
 				admob.androidConfig = new AdmobConfig { interstitialPlacement = "I" };
 				admob.requestVideoAd = false;
 				a.AddComponent<VungleScript>().androidConfig = new VungleScript.VungleConfig { normalVideoAdPlacement = "N", rewardVideoAdPlacement = "R" };
-				a.AddComponent<HeyzapAdsScript>().IsHeyzapAdsEnabled = false;
+				a.AddComponent<HeyzapAdsScript>().IsHeyzapAdsEnabled = heyzap;
 				a.AddComponent<InsertTypeAdHub>().normalVideoAdIntervalSec = videoIntervalSec;
 			});
 			Host.RunFrames(3);
@@ -87,6 +87,26 @@ namespace Rules
 			Assert.True(hub.PlayNormalAdVideo());
 			Assert.False(hub.PlayNormalAdVideo());
 			Assert.Equal(1, shown);
+		}
+
+		// With Vungle gone and no TordaLin, the hub has a video only from Heyzap, whose video start is followed by a video close.
+		[Theory]
+		[InlineData(false)]
+		[InlineData(true)]
+		public void WithoutVungleTheHubPlaysHeyzapWhenOnToItsVideoClose(bool heyzap)
+		{
+			var ads = Ads(0, heyzap);
+			UnityEngine.Object.Destroy(ads.GetVungle());
+			Host.RunFrames(1);
+			var hub = ads.GetInsertTypeAdHub();
+			int started = 0, closed = 0;
+			hub.onVideoAdStarted += (sender, ad) => started++;
+			hub.onVideoAdClosed += (sender, ad) => closed++;
+			Assert.Equal(heyzap, hub.IsVideoLoaded);
+			Assert.Equal(heyzap, hub.PlayRewardAdVideo());
+			Host.RunSeconds(1.5f);
+			Assert.Equal(heyzap ? 1 : 0, started);
+			Assert.Equal(heyzap ? 1 : 0, closed);
 		}
 
 		// A sound effect leaves the music as it was, muted while an ad shows.

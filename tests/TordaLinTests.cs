@@ -120,7 +120,7 @@ namespace Rules
 			Serve(new string[0]);
 			var client = Client();
 			Assert.Equal(Path.Combine(Cache, "TordaLinCaches", "d41b4ed42b5cec0e1794ba03120ab39d.mp4"), client.GetLocalFileName("http://h/v.mp4"));
-			Assert.Throws<ArgumentOutOfRangeException>(() => client.GetLocalFileName("http://h/noext"));
+			Assert.Equal(Path.Combine(Cache, "TordaLinCaches"), Path.GetDirectoryName(client.GetLocalFileName("http://cdn.h.com/noext")));
 		}
 
 		[Fact]
@@ -192,6 +192,49 @@ namespace Rules
 			var client = Client();
 			Assert.True(Fx.RunUntil(() => client.GetPlacement("P") != null));
 			Assert.Equal(chosen, client.GetPlacement("P").GetAdContent().ContentId);
+		}
+
+		// Content shown up to its limit gives way to the next; with none left nothing is ready, and loading the placement does nothing.
+		[Fact]
+		public void ContentAtItsLimitGivesWayUntilNoneIsLeft()
+		{
+			Serve(new[] { Content("A", 5, null, "1/1d"), Content("B", 1, null, "1/1d") }, Placement("P"));
+			var client = Client();
+			Assert.True(Fx.RunUntil(() => client.IsAdLoaded("P")));
+			foreach (var id in new[] { "A", "B" })
+			{
+				Assert.Equal(id, client.GetPlacement("P").GetAdContent().ContentId);
+				Send(client, Ev.OnAdWillStart, "P");
+				Send(client, Ev.OnCloseAd, "P");
+			}
+			Assert.Null(client.GetPlacement("P").GetAdContent());
+			client.LoadPlacement("P");
+			Assert.False(client.IsAdLoaded("P"));
+		}
+
+		// The hub with TordaLin as its one network: nothing plays before the media is in, then the ad starts once.
+		[Fact]
+		public void HubPlaysTordaLinOnceLoadedAndStartsItOnce()
+		{
+			Serve(new[] { Content("A", 1) }, Placement("P"));
+			Scenes.Register();
+			TordaLin.Instance.VideoAdsProvider = Client();
+			Fx.Scene(() =>
+			{
+				var a = new GameObject("AdManager");
+				a.AddComponent<AdManager>();
+				typeof(TordaLinScript).GetField("defaultVideoAdPlacement", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(a.AddComponent<TordaLinScript>(), "P");
+				a.AddComponent<InsertTypeAdHub>();
+			});
+			Host.RunFrames(1);
+			var hub = AdManager.Instance.GetInsertTypeAdHub();
+			int started = 0;
+			hub.onVideoAdStarted += (sender, ad) => started++;
+			Assert.False(hub.PlayNormalAdVideo());
+			Assert.True(Fx.RunUntil(() => hub.IsVideoLoaded));
+			Assert.True(hub.PlayNormalAdVideo());
+			Assert.Equal(1, started);
+			Assert.NotNull(Host.FindPath("TordaLinVideoAd"));
 		}
 
 		[Fact]
