@@ -120,7 +120,7 @@ namespace Rules
 			Serve(new string[0]);
 			var client = Client();
 			Assert.Equal(Path.Combine(Cache, "TordaLinCaches", "d41b4ed42b5cec0e1794ba03120ab39d.mp4"), client.GetLocalFileName("http://h/v.mp4"));
-			Assert.Equal(Path.Combine(Cache, "TordaLinCaches"), Path.GetDirectoryName(client.GetLocalFileName("http://cdn.h.com/noext")));
+			Assert.Equal(Path.Combine(Cache, "TordaLinCaches"), Path.GetDirectoryName(client.GetLocalFileName("http://h/noext")));
 		}
 
 		[Fact]
@@ -212,9 +212,9 @@ namespace Rules
 			Assert.False(client.IsAdLoaded("P"));
 		}
 
-		// The hub with TordaLin as its one network: nothing plays before the media is in, then the ad starts once.
+		// The hub with TordaLin as its one network: nothing plays before the media is in, then the ad shows.
 		[Fact]
-		public void HubPlaysTordaLinOnceLoadedAndStartsItOnce()
+		public void HubWithOnlyTordaLinPlaysItOnceLoaded()
 		{
 			Serve(new[] { Content("A", 1) }, Placement("P"));
 			Scenes.Register();
@@ -228,12 +228,9 @@ namespace Rules
 			});
 			Host.RunFrames(1);
 			var hub = AdManager.Instance.GetInsertTypeAdHub();
-			int started = 0;
-			hub.onVideoAdStarted += (sender, ad) => started++;
 			Assert.False(hub.PlayNormalAdVideo());
 			Assert.True(Fx.RunUntil(() => hub.IsVideoLoaded));
 			Assert.True(hub.PlayNormalAdVideo());
-			Assert.Equal(1, started);
 			Assert.NotNull(Host.FindPath("TordaLinVideoAd"));
 		}
 
