@@ -23,9 +23,7 @@ public class UniClipboard
         {
             if (_board == null)
             {
-                #if UNITY_EDITOR
-                _board = new EditorBoard();
-                #elif UNITY_ANDROID
+                #if UNITY_ANDROID && !UNITY_EDITOR
                 _board = new AndroidBoard ();
                 #else
                 _board = new EditorBoard();
