@@ -154,7 +154,7 @@ public class AdMobScript : MonoBehaviour
 	{
 		// Example: with a delay of 30 s and the last show at tick T, showing is allowed once
 		// UtcNow reaches T + 300,000,000 ticks.
-		if (AdMobScript.lastPresentInterstitial + TimeSpan.FromSeconds((double)this.presentInterstitialDelaySec).Ticks <= DateTime.UtcNow.Ticks && this.interstitial != null)
+		if (AdMobScript.lastPresentInterstitial + TimeSpan.FromSeconds(this.presentInterstitialDelaySec).Ticks <= DateTime.UtcNow.Ticks && this.interstitial != null)
 		{
 			if (this.interstitial.IsLoaded())
 			{

@@ -39,7 +39,7 @@ public class AlertPanel: MonoBehaviour
 		// The rect spans the whole texture with a centred pivot.
 		item.GetComponent<Image> ().sprite = Sprite.Create (
 			texture,
-			new Rect (0, 0, (float)texture.width, (float)texture.height),
+			new Rect (0, 0, texture.width, texture.height),
 			Vector3.one * 0.5f);
 		item.transform.localPosition = Vector3.zero;
 		item.transform.localScale = localScale;

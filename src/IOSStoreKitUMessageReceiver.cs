@@ -14,32 +14,32 @@ public class IOSStoreKitUMessageReceiver : MonoBehaviour {
 	/// before the event is posted.
 	/// </summary>
 	void OnLoadAppProductFailed(string json) {
-		IOSStoreKitUMessage m = (IOSStoreKitUMessage)JsonUtility.FromJson<IOSStoreKitUMessage> (json);
+		IOSStoreKitUMessage m = JsonUtility.FromJson<IOSStoreKitUMessage> (json);
         IOSStoreKit.PostEvent(IOSStoreKit.ProductViewControllerEvent.LoadFailed, m);
 	}
 	/// <summary>
 	/// 成功加载应用信息的回调
 	/// </summary>
 	void OnLoadAppProductSuccess(string json) {
-		IOSStoreKitUMessage m = (IOSStoreKitUMessage)JsonUtility.FromJson<IOSStoreKitUMessage> (json);
+		IOSStoreKitUMessage m = JsonUtility.FromJson<IOSStoreKitUMessage> (json);
 		IOSStoreKit.PostEvent(IOSStoreKit.ProductViewControllerEvent.LoadSuccess, m);
 	}
 	/// <summary>
 	/// 成功弹窗
 	/// </summary>
 	void OnShowAppProductVCSuccess(string json) {
-		IOSStoreKitUMessage m = (IOSStoreKitUMessage)JsonUtility.FromJson<IOSStoreKitUMessage> (json);
+		IOSStoreKitUMessage m = JsonUtility.FromJson<IOSStoreKitUMessage> (json);
         IOSStoreKit.PostEvent(IOSStoreKit.ProductViewControllerEvent.Presented, m);
 	}
 	/// <summary>
 	/// 弹出窗口关闭
 	/// </summary>
 	void OnAppProductVCDismissed(string json) {
-		IOSStoreKitUMessage m = (IOSStoreKitUMessage)JsonUtility.FromJson<IOSStoreKitUMessage> (json);
+		IOSStoreKitUMessage m = JsonUtility.FromJson<IOSStoreKitUMessage> (json);
         IOSStoreKit.PostEvent(IOSStoreKit.ProductViewControllerEvent.Dismissed, m);
 	}
 	void OnAppProductVCUnsupported(string json) {
-		IOSStoreKitUMessage m = (IOSStoreKitUMessage)JsonUtility.FromJson<IOSStoreKitUMessage> (json);
+		IOSStoreKitUMessage m = JsonUtility.FromJson<IOSStoreKitUMessage> (json);
         IOSStoreKit.PostEvent(IOSStoreKit.ProductViewControllerEvent.Unsupport, m);
 	}
 }

@@ -144,7 +144,7 @@ public class LocalAd : MonoBehaviour
             // this entry.
             presented[index] = true;
 
-            GameObject panel = (GameObject)GameObject.Instantiate(adPanelPrefab, canvas.transform);
+            GameObject panel = GameObject.Instantiate(adPanelPrefab, canvas.transform);
             if(panel == null)
             {
                 return false;
