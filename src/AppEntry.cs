@@ -84,7 +84,7 @@ public class AppEntry:MonoBehaviour
 	{
 		var preloadingObjects = gameEntryDelegate.GetPreInstantiateObjects ();
 		foreach (var obj in preloadingObjects) {
-			var newObj = Instantiate (obj);
+			Instantiate (obj);
 		}
 	}
 

@@ -61,9 +61,7 @@ public class GameInfo {
 		get{
 			// Before the first launch is recorded this measures from DateTime.MinValue, giving a
 			// very large span.
-			var thisNow = DateTime.Now;
-			var ageOfPlayer = thisNow - FirstLaunchDateTime;
-			return ageOfPlayer;
+			return DateTime.Now - FirstLaunchDateTime;
 		}
 	}
 }

@@ -27,14 +27,13 @@ public class HomePanel : MonoBehaviour
         {
             // The value is saved first, then the badge is shown with the number when it is
             // positive and hidden for zero or less.
-            var num = value;
-            PlayerSettingRW.SetPlayerValue("HomeBallzBadge", num);
+            PlayerSettingRW.SetPlayerValue("HomeBallzBadge", value);
 
             var badge = ballzButton.transform.Find("Badge");
-            if (num > 0)
+            if (value > 0)
             {
                 badge.gameObject.SetActive(true);
-                badge.Find("Text").GetComponent<Text>().text = num.ToString();
+                badge.Find("Text").GetComponent<Text>().text = value.ToString();
             }
             else
             {

@@ -56,10 +56,9 @@ public class LocalAd : MonoBehaviour
 
     private void RemoveUnsupportAds()
     {
-        var ads = new List<LocalAdEntry>(localAds);
-        var newAds = new List<LocalAdEntry>();;
+        var newAds = new List<LocalAdEntry>();
 
-        foreach(var entry in ads)
+        foreach(var entry in localAds)
         {
             bool isSupport = false;
             isSupport = isSupport || entry.IsSupportPlatform(LocalAdEntry.Platform.Android);

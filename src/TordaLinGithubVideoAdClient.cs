@@ -150,7 +150,7 @@ public class TordaLinGithubVideoAdClient : IBTAdsProvider
             Directory.CreateDirectory(AdContentLocalPath);
         }
         this.retryLoadAdsAfterSec = -1;
-        this.retryLoadReadyAdContentAfterSec = -1;;
+        this.retryLoadReadyAdContentAfterSec = -1;
         TordaLin.Instance.OnOneSecTicking += this.OnOneSecTicking;
         this.OnTordaLinEvent += this.OnTordaLin;
         // Partial downloads from an earlier session are removed first, since a leftover .tmp file
@@ -248,13 +248,12 @@ public class TordaLinGithubVideoAdClient : IBTAdsProvider
     /// </summary>
     void DownloadStorageFile(string srcUrl, string destPath, Action<bool, string> callback)
     {
-        string fileName = destPath;
-        if (File.Exists(fileName))
+        if (File.Exists(destPath))
         {
-            callback(true, fileName);
+            callback(true, destPath);
             return;
         }
-        string tmpFileName = fileName + ".tmp";
+        string tmpFileName = destPath + ".tmp";
         if (File.Exists(tmpFileName))
         {
             return;
@@ -264,8 +263,8 @@ public class TordaLinGithubVideoAdClient : IBTAdsProvider
             {
                 // The file goes to .tmp first and is moved into place only on success, so a
                 // half-written file never passes File.Exists.
-                File.Move(tmpFileName, fileName);
-                callback(true, fileName);
+                File.Move(tmpFileName, destPath);
+                callback(true, destPath);
             }
             else
             {
@@ -642,7 +641,6 @@ internal class ShowAdsRecords
     {
         int times = 0;
         var sTicks = start.Ticks;
-        var eTicks = end.Ticks;
         for (int i = this.Records.Count - 1; i >= 0; i --)
         {
             ShowAdsRecord record = this.Records[i];
@@ -666,7 +664,6 @@ internal class ShowAdsRecords
     {
         int times = 0;
         var sTicks = start.Ticks;
-        var eTicks = end.Ticks;
         for (int i = this.Records.Count - 1; i >= 0; i --)
         {
             ShowAdsRecord record = this.Records[i];

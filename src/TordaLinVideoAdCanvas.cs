@@ -198,15 +198,13 @@ public class TordaLinVideoAdCanvas : MonoBehaviour
     IEnumerator HideAdImage(float delay, float disappearDuration, TweenCallback onComplete = null)
     {
         yield return new WaitForSeconds(delay);
-        var task = adImage.DOColor(Color.clear, disappearDuration);
-        task.onComplete = onComplete;
+        adImage.DOColor(Color.clear, disappearDuration).onComplete = onComplete;
     }
 
     IEnumerator ShowdImage(float delay, float appearDuration, TweenCallback onComplete = null)
     {
         yield return new WaitForSeconds(delay);
-        var task = adImage.DOColor(Color.white, appearDuration);
-        task.onComplete = onComplete;
+        adImage.DOColor(Color.white, appearDuration).onComplete = onComplete;
     }
 
     void ResetAdImage()

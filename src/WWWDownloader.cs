@@ -31,8 +31,7 @@ public sealed class WWWDownloader : MonoBehaviour
     {
 
         UnityWebRequest req = UnityWebRequest.Get(url);
-        DownloadHandlerFile dlHandler = new DownloadHandlerFile(destLocalFilePath);
-        req.downloadHandler = dlHandler;
+        req.downloadHandler = new DownloadHandlerFile(destLocalFilePath);
         yield return req.SendWebRequest();
 
         if (callback != null)
