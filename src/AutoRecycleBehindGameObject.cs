@@ -13,17 +13,17 @@ public class AutoRecycleBehindGameObject : MonoBehaviour {
 		// behindDistance. For example, with z on and distance 5, a target at z=20 hides it below
 		// z=15.
 		if(theObject != null) {
-			bool judge = false;
+			bool isBehind = false;
 			if(x && this.transform.position.x < theObject.position.x - behindDistance.x) {
-				judge = true;
+				isBehind = true;
 			}
 			if(y && this.transform.position.y < theObject.position.y - behindDistance.y) {
-				judge = true;
+				isBehind = true;
 			}
 			if(z && this.transform.position.z < theObject.position.z - behindDistance.z) {
-				judge = true;
+				isBehind = true;
 			}
-			if(judge) {
+			if(isBehind) {
 				this.gameObject.SetActive(false);
 			}
 		}

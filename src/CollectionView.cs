@@ -42,9 +42,9 @@ public class CollectionView<T> : MonoBehaviour where T : CollectionItem<T> {
 		// false event before this one is forwarded.
 		if (selected && this.itemSelection == ItemSelection.Single) {
 			var items = Items;
-			foreach (var i in items) {
-				if (i != item && i.Selected) {
-					i.Selected = false;
+			foreach (var other in items) {
+				if (other != item && other.Selected) {
+					other.Selected = false;
 				}
 			}
 		}

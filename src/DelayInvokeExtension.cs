@@ -48,24 +48,24 @@ public static class DelayInvokeExtension {
 	public static DelayInvoker DelayInvoke(this GameObject obj,float delay,Action action) {
 		// Any MonoBehaviour on the object hosts the coroutine, so disabling or destroying that
 		// object stops the delay.
-		var procor=obj.GetComponent<MonoBehaviour> ();
-		if (procor == null) {
+		var processor=obj.GetComponent<MonoBehaviour> ();
+		if (processor == null) {
 			// With no behaviour to host it, a temporary object is created and destroyed after the
 			// action runs, even if the action throws.
-			procor = new GameObject ("DelayInvoke", typeof(DelayInvokeHost)).GetComponent<MonoBehaviour> ();
-			var invoker = new DelayInvoker (procor, delay, () => {
+			processor = new GameObject ("DelayInvoke", typeof(DelayInvokeHost)).GetComponent<MonoBehaviour> ();
+			var invoker = new DelayInvoker (processor, delay, () => {
 				try {
 					action.Invoke();
 				} catch (Exception e) {
 					Debug.LogException (e);
 				} finally {
-					GameObject.Destroy(procor.gameObject);
+					GameObject.Destroy(processor.gameObject);
 				}
 			});
 			invoker.StartInvoke ();
 			return invoker;
 		}
-		return DelayInvoke (procor, delay, action);
+		return DelayInvoke (processor, delay, action);
 	}
 	public static DelayInvoker DelayInvoke(this MonoBehaviour obj,float delay,Action action) {		
 		var invoker = new DelayInvoker (obj, delay, action);

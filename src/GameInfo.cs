@@ -20,8 +20,8 @@ public class GameInfo {
 			// key gives 0 ticks, i.e. DateTime.MinValue, and a non-numeric string makes long.Parse
 			// throw.
 			var str = PlayerPrefs.GetString ("FirstLaunchDateTimeTicks", "0");
-			var intTicks = long.Parse (str);
-			return new DateTime (intTicks);
+			var ticks = long.Parse (str);
+			return new DateTime (ticks);
 		}
 		set{ 
 			PlayerPrefs.SetString ("FirstLaunchDateTimeTicks", (value.Ticks).ToString());
@@ -31,8 +31,8 @@ public class GameInfo {
 	public static DateTime LastLaunchDateTime{
 		get{ 
 			var str = PlayerPrefs.GetString ("LastLaunchDateTimeTicks", "0");
-			var intTicks = long.Parse (str);
-			return new DateTime (intTicks);
+			var ticks = long.Parse (str);
+			return new DateTime (ticks);
 		}
 		set{ 
 			PlayerPrefs.SetString ("LastLaunchDateTimeTicks", (value.Ticks).ToString());

@@ -332,14 +332,14 @@ public class InsertTypeAdHub : MonoBehaviour
         }
     }
 
-    private void Vungle_onAdFinishedEvent(string placementID, AdFinishedEventArgs arg2)
+    private void Vungle_onAdFinishedEvent(string placementID, AdFinishedEventArgs args)
     {
         try
         {
             VungleScript vungle = AdManager.Instance.GetVungle();
             // A reward is raised only for a completed view, and always before the close event.
             // Handlers can therefore grant the reward before reacting to the close.
-            if (arg2.IsCompletedView)
+            if (args.IsCompletedView)
             {
                 RaiseVideoAdRewarded(this, vungle);
             }
@@ -503,17 +503,17 @@ public class InsertTypeAdHub : MonoBehaviour
         };
 
         PlayAdDelegate playVungle = () => {
-            var Vu = AdManager.Instance.GetVungle();
-            if (Vu == null)
+            var vungle = AdManager.Instance.GetVungle();
+            if (vungle == null)
             {
                 AdHubDebugLog("Vungle Delegate Not Play");
                 return false;
             }
-            var config = Vu.Config;
+            var config = vungle.Config;
             string placementId = isReward ? config.rewardVideoAdPlacement: config.normalVideoAdPlacement;
             if (isReward)
             {
-                if (!Vu.IsRewardVideoReady)
+                if (!vungle.IsRewardVideoReady)
                 {
                     AdHubDebugLog("Vungle Delegate Not Play");
                     return false;
@@ -591,11 +591,11 @@ public class InsertTypeAdHub : MonoBehaviour
         int index = UnityEngine.Random.Range(0, delegates.Length);
         for(int i = 0; i<delegates.Length; i++)
         {
-            var index2 = (index + i ) % delegates.Length;
-            if (delegates[index2]())
+            var candidate = (index + i ) % delegates.Length;
+            if (delegates[candidate]())
             {
                 // TordaLin, the last slot, has raised its start through OnAdWillStart already.
-                if (index2 != delegates.Length - 1)
+                if (candidate != delegates.Length - 1)
                 {
                     RaiseVideoAdStartEvent(this);
                 }

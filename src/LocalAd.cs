@@ -125,10 +125,10 @@ public class LocalAd : MonoBehaviour
             int index = UnityEngine.Random.Range(0, localAds.Length);
             for(int i = 0; i<localAds.Length; i++)
             {
-                var index2 = (index + i) % localAds.Length;
-                if(presented[index2] == false)
+                var candidate = (index + i) % localAds.Length;
+                if(presented[candidate] == false)
                 {
-                    index = index2;
+                    index = candidate;
                     break;
                 }
             }

@@ -144,30 +144,30 @@ public class Playermovement : MonoBehaviour
         }
         if (Input.touchCount > 0)
         {
-            var touchX = Input.GetTouch(0);
+            var touch = Input.GetTouch(0);
             // The first touch seen, even mid-swipe, only records a start point so there is no
             // jump.
-            if (touchX.phase == TouchPhase.Began || !firstTouched)
+            if (touch.phase == TouchPhase.Began || !firstTouched)
             {
-                touched = touchX.position;
+                touched = touch.position;
                 firstTouched = true;
                 moved = false;
 
             }
-            else if (touchX.phase == TouchPhase.Moved)
+            else if (touch.phase == TouchPhase.Moved)
             {
                 moved = true;
-                Vector2 deltaDistance = touchX.position - touched;
-                touched = touchX.position;
+                Vector2 deltaDistance = touch.position - touched;
+                touched = touch.position;
                 // The swipe speed in pixels per second is scaled to a 640-pixel-wide screen and
                 // applied for this frame. On a 1280-pixel screen a 100-pixel move counts as 50.
                 // A touch whose deltaTime is 0 gives no speed, so it moves nothing.
-                if (touchX.deltaTime > 0)
+                if (touch.deltaTime > 0)
                 {
-                    deltaXToSplineController += touchMoveHorizontalBaseScreenWidth / Screen.width * touchMoveHorizontalScale * deltaDistance.x / touchX.deltaTime * Time.deltaTime;
+                    deltaXToSplineController += touchMoveHorizontalBaseScreenWidth / Screen.width * touchMoveHorizontalScale * deltaDistance.x / touch.deltaTime * Time.deltaTime;
                 }
             }
-            else if (touchX.phase == TouchPhase.Ended && !moved)
+            else if (touch.phase == TouchPhase.Ended && !moved)
             {
                 moved = false;
             }

@@ -89,13 +89,13 @@ public class TordaLinGithubVideoAdClient : IBTAdsProvider
     /// </summary>
     public override void LoadPlacement(string placementId)
     {
-        var bp = this.GetPlacement(placementId);
-        if (bp != null && this.readyVideoAdContent != null && !this.CheckAdContentLoaded(this.readyVideoAdContent))
+        var placement = this.GetPlacement(placementId);
+        if (placement != null && this.readyVideoAdContent != null && !this.CheckAdContentLoaded(this.readyVideoAdContent))
         {
             LoadVideoAdContent(this.readyVideoAdContent, 0, (suc)=>{
                 this.RaiseTordaLinEvent(new TordaLinEventArgs(){
                     AdsEventType = suc ? TordaLinEventArgs.EventType.OnAdLoaded : TordaLinEventArgs.EventType.OnAdFailedToLoad,
-                    Placement = bp,
+                    Placement = placement,
                     State = "AdVideo"
                 });
             });
