@@ -15,8 +15,8 @@ public class CollectionView<T> : MonoBehaviour where T : CollectionItem<T> {
 
 	public List<T> Items {
 		get {
-			// Rebuilt on every access and includes inactive-hidden children only if active, so
-			// cache the result when looping.
+			// Rebuilt on every access from the active children only, so cache the result when
+			// looping.
 			var components = contentView.GetComponentsInChildren<T> ();
 			return new List<T> (components);
 		}

@@ -9,8 +9,8 @@ public class GodModePanel : MonoBehaviour
     }
 
     /// <summary>
-    /// Unlocks every skin item found under both the ball and stage lists, including inactive
-    /// children is not assumed: GetComponentsInChildren skips inactive ones.
+    /// Unlocks every active skin item under both the ball and stage lists; GetComponentsInChildren
+    /// skips inactive ones.
     /// </summary>
     public void UnlockAllSkins()
     {
