@@ -1,4 +1,4 @@
-// One test for each game job (design §7, jobs 1 to 18), through the example program as a device would run it.
+// One test for each game job, through the example program as a device would run it.
 using System;
 using System.Globalization;
 using System.IO;
@@ -33,7 +33,7 @@ namespace Jobs
 		}
 
 		[Fact]
-		public void Job01_LaunchFillsTheLoadingBarOpensTheHomeScreenAndCountsLaunches()
+		public void LaunchFillsTheLoadingBarOpensTheHomeScreenAndCountsLaunches()
 		{
 			var home = NewHome();
 			var s = Screens(Run(home, "wait 0.3\nscreen\nwait 0.5\nscreen\nwait 4\nscreen\n"));
@@ -52,7 +52,7 @@ namespace Jobs
 		}
 
 		[Fact]
-		public void Job02_FirstLaunchSwitchesSoundOnAndEveryFourthLaunchAsksForARating()
+		public void FirstLaunchSwitchesSoundOnAndEveryFourthLaunchAsksForARating()
 		{
 			var early = NewHome();
 			Run(early, "wait 0.3\n");
@@ -70,7 +70,7 @@ namespace Jobs
 		}
 
 		[Fact]
-		public void Job03_HomeScreenShowsTheBannerAndTheSkinsBadgeAfterTheFirstLaunch()
+		public void HomeScreenShowsTheBannerAndTheSkinsBadgeAfterTheFirstLaunch()
 		{
 			var home = NewHome();
 			var first = Run(home, Boot + "screen\n");
@@ -86,7 +86,7 @@ namespace Jobs
 		}
 
 		[Fact]
-		public void Job04_StartLandsTheBallAndRunsItToTheFirstDoorsAtSpeed20()
+		public void StartLandsTheBallAndRunsItToTheFirstDoorsAtSpeed20()
 		{
 			var home = NewHome();
 			var output = Run(home, Boot + "click Canvas/HomePanel/Start\nwait 3\nscreen\nwait 2.5\nscreen\n");
@@ -100,7 +100,7 @@ namespace Jobs
 		}
 
 		[Fact]
-		public void Job05_KeysAndSwipesSteerTheBall()
+		public void KeysAndSwipesSteerTheBall()
 		{
 			Func<string, Func<string, string>> play = steer => home => Run(home, Boot + Start + steer + "wait 120\nscreen\n");
 			// at the left a red ball passes red doors only (never a colour change); a score that is no multiple of 5 needs colour doors
@@ -117,7 +117,7 @@ namespace Jobs
 		}
 
 		[Fact]
-		public void Job06_ColourDoorsAddARisingComboMoneyDoorsAdd10AndMoneyIsKept()
+		public void ColourDoorsAddARisingComboMoneyDoorsAdd10AndMoneyIsKept()
 		{
 			var (home, output) = Until(h => Run(h, Boot + Start + "key A 1\n" + string.Concat(Enumerable.Repeat("wait 1\nscreen\n", 100))),
 				o => OverScore(o) != null && Steps(o, "Score").Length > 1 && Steps(o, "Money").Length > 0, 12);
@@ -134,7 +134,7 @@ namespace Jobs
 		}
 
 		[Fact]
-		public void Job07_GameOverShowsThePanelAndReportsANewBest()
+		public void GameOverShowsThePanelAndReportsANewBest()
 		{
 			using (var dreamlo = new Loopback())
 			{
@@ -153,7 +153,7 @@ namespace Jobs
 		}
 
 		[Fact]
-		public void Job08_ReplaySavesTheShareImageAndReloadsAFreshHomeScreen()
+		public void ReplaySavesTheShareImageAndReloadsAFreshHomeScreen()
 		{
 			var (home, output) = Until(h => Run(h, Boot + LeftRound + "click Canvas/GameOverPanel/Replay\nscreen\nwait 5\nscreen\n"), o => OverScore(o) > 0);
 			var s = Screens(output);
@@ -167,7 +167,7 @@ namespace Jobs
 		}
 
 		[Fact]
-		public void Job09_ShareSendsTheScoreTextAndImageAndRewardsANewRecordOnce()
+		public void ShareSendsTheScoreTextAndImageAndRewardsANewRecordOnce()
 		{
 			var (home, output) = Until(h => Run(h, Boot + LeftRound + "click Canvas/GameOverPanel/Share\nwait 1\nscreen\nclick Canvas/GameOverPanel/Share\nwait 1\n"
 				+ "click Canvas/GameOverPanel/Replay\nwait 5\n" + RightRound + "click Canvas/GameOverPanel/Share\n"), o => OverScore(o) > 0 && Screens(o).Last().Contains("GameOverPanel/Share"));
@@ -185,7 +185,7 @@ namespace Jobs
 		}
 
 		[Fact]
-		public void Job10_RateOpensTheStorePageRewardsOnceAndIsKept()
+		public void RateOpensTheStorePageRewardsOnceAndIsKept()
 		{
 			var (home, output) = Until(h => Run(h, Boot + LeftRound + "click Canvas/GameOverPanel/Rate\nwait 3\nscreen\nclick Canvas/GameOverPanel/Rate\nwait 3\n"),
 				o => o.Contains("Canvas/GameOverPanel/Rate/Reward"));
@@ -202,14 +202,14 @@ namespace Jobs
 		}
 
 		[Fact]
-		public void Job11_RankShowsTheReportedScore()
+		public void RankShowsTheReportedScore()
 		{
 			var (_, output) = Until(h => Run(h, Boot + LeftRound + "click Canvas/GameOverPanel/Rank\n"), o => OverScore(o) > 0);
 			Assert.Contains("[gpg] leaderboards: " + GameAppConfig.TopScoreLeaderboardId + "=" + OverScore(output), After(output, "click Canvas/GameOverPanel/Rank"));
 		}
 
 		[Fact]
-		public void Job12_SkinsPanelSwapsToAFreeSkinAndALockedOneOpensTheUnlockAlert()
+		public void SkinsPanelSwapsToAFreeSkinAndALockedOneOpensTheUnlockAlert()
 		{
 			var home = NewHome();
 			Run(home, "wait 2\n");
@@ -231,7 +231,7 @@ namespace Jobs
 		}
 
 		[Fact]
-		public void Job13_SoundButtonsToggleAndSwapAndTheChoiceIsKept()
+		public void SoundButtonsToggleAndSwapAndTheChoiceIsKept()
 		{
 			var home = NewHome();
 			var output = Run(home, Boot + "click Canvas/HomePanel/BottomButtons/SoundOn\nscreen\nclick Canvas/HomePanel/BottomButtons/MusicOn\nscreen\n"
@@ -252,7 +252,7 @@ namespace Jobs
 		}
 
 		[Fact]
-		public void Job14_PauseFreezesTheRunAndResumeGoesOn()
+		public void PauseFreezesTheRunAndResumeGoesOn()
 		{
 			var s = Screens(Run(NewHome(), Boot + Start + "send Game PauseGame\nwait 20\nscreen\nsend Game ResumeGame\nkey D 1\nwait 60\nscreen\n"));
 			Assert.Contains("Canvas/GameHUD/Score: 0", s[0]);
@@ -262,7 +262,7 @@ namespace Jobs
 		}
 
 		[Fact]
-		public void Job15_AnInterstitialFollowsTheFourthRoundOfALaterLaunchAndMutesTheMusic()
+		public void AnInterstitialFollowsTheFourthRoundOfALaterLaunchAndMutesTheMusic()
 		{
 			var home = NewHome();
 			Run(home, "wait 2\n");
@@ -277,7 +277,7 @@ namespace Jobs
 		}
 
 		[Fact]
-		public void Job16_TordaLinDownloadsItsMediaAndShowsTheStartupVideoAdWithCountdownSoundAndLink()
+		public void TordaLinDownloadsItsMediaAndShowsTheStartupVideoAdWithCountdownSoundAndLink()
 		{
 			var web = NewHome();
 			File.WriteAllBytes(Path.Combine(web, "ad.png"), Png);
@@ -310,7 +310,7 @@ namespace Jobs
 			Assert.Equal("Startup c1 True", view["PId"] + " " + view["AdCId"] + " " + view["Opened"]);
 		}
 
-		// Jobs 17 and 18 need calls that no typed command makes (a video network without fill, the store's purchase callback):
+		// The local-ad and no-ads purchase jobs need calls that no typed command makes (a video network without fill, the store's purchase callback):
 		// they run the example's scenes in this process, set up as Program does, on a second launch.
 		static void InProcess(Action<StringWriter> test)
 		{
@@ -346,7 +346,7 @@ namespace Jobs
 		}
 
 		[Fact]
-		public void Job17_LocalAdShowsEachEntryOnceAndAClickOpensItsPageWithAReward()
+		public void LocalAdShowsEachEntryOnceAndAClickOpensItsPageWithAReward()
 		{
 			int rewards = 0;
 			LocalAd.OnAdClosed reward = () => rewards++;
@@ -382,7 +382,7 @@ namespace Jobs
 		}
 
 		[Fact]
-		public void Job18_ACompletedNoAdsPurchaseHidesTheButtonsAndClosesTheBanner()
+		public void ACompletedNoAdsPurchaseHidesTheButtonsAndClosesTheBanner()
 		{
 			InProcess(output =>
 			{

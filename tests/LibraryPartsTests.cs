@@ -1,4 +1,4 @@
-// More library parts of job 21 that the scenes do not place.
+// More library parts that the scenes do not place.
 using System;
 using System.Collections.Generic;
 using System.IO;

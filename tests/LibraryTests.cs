@@ -1,4 +1,4 @@
-// The library parts that the scenes do not place (job 21): cooldowns, Version, DateTimeUtil, MathUtil, ItemSpawn and ItemPool, DelayInvoke, Text localization, CollectionView.
+// The library parts that the scenes do not place: cooldowns, Version, DateTimeUtil, MathUtil, ItemSpawn and ItemPool, DelayInvoke, Text localization, CollectionView.
 using System;
 using System.Collections.Generic;
 using I2.Loc;

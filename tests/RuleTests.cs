@@ -1,4 +1,4 @@
-// The game's rules that need no scene: insert-ad slots and the hub, launch day counters, the warehouse, skin tasks, native messages (job 19), the web-portal rank list (job 20).
+// The game's rules that need no scene: insert-ad slots and the hub, launch day counters, the warehouse, skin tasks, native messages, the web-portal rank list.
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// The TordaLin video ad client's rules (job 16): config download and parse, ready content, limits, view records.
+// The TordaLin video ad client's rules: config download and parse, ready content, limits, view records.
 using System;
 using System.IO;
 using System.Linq;
