@@ -572,7 +572,7 @@ public class InsertTypeAdHub : MonoBehaviour
 
         // AdMob is listed twice, so a random start lands on it 2 times in 6 before falling through
         // to the others.
-        PlayAdDelegate[] delegates = new PlayAdDelegate[]{
+        return new PlayAdDelegate[]{
             playAdmobFunc,
             playUnityAdsRewarded,
             playVungle,
@@ -580,7 +580,6 @@ public class InsertTypeAdHub : MonoBehaviour
             playHzAds,
             playTordaLin,
         };
-        return delegates;
     }
 
     bool PlayRandomVideoAd(bool isReward)
