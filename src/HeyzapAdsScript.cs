@@ -64,17 +64,17 @@ public class HeyzapAdsScript : MonoBehaviour
 		{
 			// Listeners are set before the SDK starts and fetches, so the first availability
 			// events reach DoInsertAdEvent.
-			HZIncentivizedAd.AdDisplayListener adlistener = (adState, adTag) =>
+			HZIncentivizedAd.AdDisplayListener incentivizedListener = (adState, adTag) =>
 			{
 				DoInsertAdEvent(adState, adTag, true);
 			};
 
-			HZInterstitialAd.AdDisplayListener listener = (adState, adTag) =>
+			HZInterstitialAd.AdDisplayListener interstitialListener = (adState, adTag) =>
 			{
 				DoInsertAdEvent(adState, adTag, false);
 			};
-			HZInterstitialAd.SetDisplayListener(listener);
-			HZIncentivizedAd.SetDisplayListener(adlistener);
+			HZInterstitialAd.SetDisplayListener(interstitialListener);
+			HZIncentivizedAd.SetDisplayListener(incentivizedListener);
 
 			HeyzapAds.Start(this.appkey, 0);
             HZInterstitialAd.Fetch();

@@ -504,9 +504,9 @@ public class TordaLinGithubVideoAdClient : IBTAdsProvider
         {
             // Limit is "count/span", e.g. "3/1d" allows at most 3 views in the last day. A value
             // without '/' or with a non-number count throws.
-            string[] ss = content.Limit.Split('/');
-            int maxTimes = int.Parse(ss[0]);
-            TimeSpan timespan = GetTimeSpanFromString(ss[1]);
+            string[] parts = content.Limit.Split('/');
+            int maxTimes = int.Parse(parts[0]);
+            TimeSpan timespan = GetTimeSpanFromString(parts[1]);
             int showTimes = this.showAdsRecords.GetAdContentShowTimesIn(content.ContentId, System.DateTime.Now - timespan, System.DateTime.Now);
             return showTimes >= maxTimes;
         }
@@ -528,9 +528,9 @@ public class TordaLinGithubVideoAdClient : IBTAdsProvider
         }
         if (!string.IsNullOrEmpty(placement.Limit))
         {
-            string[] ss = placement.Limit.Split('/');
-            int maxTimes = int.Parse(ss[0]);
-            TimeSpan timespan = GetTimeSpanFromString(ss[1]);
+            string[] parts = placement.Limit.Split('/');
+            int maxTimes = int.Parse(parts[0]);
+            TimeSpan timespan = GetTimeSpanFromString(parts[1]);
             int showTimes = this.showAdsRecords.GetPlacementShowTimesIn(placement.PlacementId, System.DateTime.Now - timespan, System.DateTime.Now);
             return showTimes >= maxTimes;
         }
